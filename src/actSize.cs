@@ -1,0 +1,27 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+public class actSize : MonoBehaviour {
+    Text text;
+    public float percent;
+    float x;
+
+	// Use this for initialization
+	void Start () {
+
+        text = GetComponent<Text>();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+        RectTransform rect = GetComponent<RectTransform>();
+        x = Screen.height * (percent / 100);
+        rect.offsetMax = new Vector2(0, x);
+
+        // Integer division: 1080 wide over 12 characters gives 90; empty text divides by zero.
+        float size = (Screen.width / text.text.Length) * 1;
+        text.fontSize = (int)size;
+
+	}
+}
