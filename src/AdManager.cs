@@ -74,6 +74,7 @@ public class AdManager : Singleton<AdManager> {
 		// If the placement isn't ready, nothing is shown and the callback never runs.
 		if (Advertisement.isReady(_idAdverstisment)) {
 			Advertisement.Show(_idAdverstisment, options);
+			StartCoroutine(WaitForAd());
 		}
 	}
 

@@ -57,7 +57,7 @@ public class ScoreManager : MonoBehaviour {
 		}
 
 		if (Social.localUser.authenticated) {
-			Social.ReportScore (scoreTotal, "LEADERBOARD_ID", (bool success) => {
+			Social.ReportScore (scoreTotal, "LEADERBOARD_ID_PLACEHOLDER", (bool success) => {
 			});
 			// Each achievement is reported at 100 percent whenever its threshold is met; a score
 			// below 10000 unlocks the first one.

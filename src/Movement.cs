@@ -1,0 +1,59 @@
+using UnityEngine;
+
+/// <summary>
+/// Moves the track (its children are the pieces) toward the player and starts the next
+/// PieceManager spawn each time it has moved one piece length.
+/// </summary>
+public class Movement : MonoBehaviour {
+
+	public float speed;
+	public GameObject pManObject;
+	private PieceManager pieceManager;
+	// Length of one piece, as in PieceManager.
+	private const float largoPieza = 36f;
+	private float recorrido;
+
+	void Start () {
+		pieceManager = pManObject.GetComponent<PieceManager>();
+	}
+
+	void Update () {
+		if (GameManager.Instance.Pause) {
+			return;
+		}
+		float distancia = speed * Time.deltaTime;
+		transform.position -= new Vector3(0, 0, distancia);
+		GameManager.Instance.Position -= distancia;
+		recorrido += distancia;
+
+		// The spawns do not place the piece they add as the mover's last child, so it is placed here.
+		Transform referencia;
+		float separacion;
+		if (recorrido >= largoPieza) {
+			recorrido -= largoPieza;
+			referencia = transform.GetChild(transform.childCount - 1);
+			separacion = largoPieza;
+			if (GameManager.Instance.Estado == "endless") {
+				StartCoroutine(pieceManager.SpawnEndless());
+			} else {
+				StartCoroutine(pieceManager.Spawn());
+			}
+		} else if (recorrido <= -largoPieza) {
+			recorrido += largoPieza;
+			// With a negative speed the new piece goes in front of the nearest one.
+			referencia = transform.GetChild(0);
+			foreach (Transform pieza in transform) {
+				if (pieza.position.z < referencia.position.z) referencia = pieza;
+			}
+			separacion = -largoPieza;
+			StartCoroutine(pieceManager.SpawnInverso());
+		} else {
+			return;
+		}
+		transform.GetChild(transform.childCount - 1).position = referencia.position + new Vector3(0, 0, separacion);
+	}
+
+	public float getSpeed () {
+		return speed;
+	}
+}
