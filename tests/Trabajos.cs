@@ -100,7 +100,7 @@ public class Trabajos : Base
 
 		Frames(72 * 4 + 2);
 		Transform[] modulos = Pista().Where(p => Posicion(p) >= 0).ToArray();
-		Assert.Equal(new[] { "Via2", "Via3", "Via5", "Via1" }, modulos.Select(p => p.tag));
+		Assert.Equal(new[] { "Via2", "Via3", "Via5", "Via1" }, modulos.Select(p => p.gameObject.tag));
 		Assert.Equal(new[] { 0, 1, 2, 3 }, modulos.Select(Posicion));
 		Assert.Equal(36, modulos[1].position.z - modulos[0].position.z, 3);
 		Assert.Equal(7, modulos[1].childCount);
@@ -149,7 +149,7 @@ public class Trabajos : Base
 		Assert.Equal("ENDLESS", Texto("Titulo"));
 		De<Movement>("Mover").speed = 180;
 		Frames(12);
-		Assert.Contains(Pista().Last().tag, new[] { "Via1", "Via2", "Via3" });
+		Assert.Contains(Pista().Last().gameObject.tag, new[] { "Via1", "Via2", "Via3" });
 		HashSet<GameObject> marcas = new HashSet<GameObject>();
 		for (int i = 0; i < 12 * 56; i++)
 		{
@@ -158,7 +158,7 @@ public class Trabajos : Base
 		}
 		Assert.Equal(56, Posicion(Pista().Last()));
 		Assert.Single(marcas);
-		Assert.All(Pista().Where(p => Posicion(p) >= 40), p => Assert.Contains(p.tag, new[] { "Via6", "Via2" }));
+		Assert.All(Pista().Where(p => Posicion(p) >= 40), p => Assert.Contains(p.gameObject.tag, new[] { "Via6", "Via2" }));
 	}
 
 	[Fact]
@@ -197,7 +197,7 @@ public class Trabajos : Base
 		Assert.All(Pista(), p => Assert.Equal((blanco7, blanco8), (Brillo(p, 0), Brillo(p, 1))));
 
 		Frames(72 * 3);
-		Transform via5 = Pista().Single(p => p.tag == "Via5"), siguiente = Pista().Last();
+		Transform via5 = Pista().Single(p => p.gameObject.tag == "Via5"), siguiente = Pista().Last();
 		Assert.Equal(0, via5.GetComponent<ViaColor>().color);
 		Assert.Equal((blanco7, blanco8), (Brillo(via5, 0), Brillo(via5, 1)));
 		Assert.Equal(1, siguiente.GetComponent<ViaColor>().color);
@@ -234,7 +234,7 @@ public class Trabajos : Base
 		Frames(30);
 		Assert.Equal(z, Obj("Mover").transform.position.z);
 
-		Transform via3 = Pista().Single(p => p.tag == "Via3");
+		Transform via3 = Pista().Single(p => p.gameObject.tag == "Via3");
 		GameObject antiguo = via3.GetChild(5).gameObject;
 		Cmd("send PieceManager respawnObstaculos");
 		Frames(1);
