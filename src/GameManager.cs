@@ -126,16 +126,10 @@ public class GameManager : Singleton<GameManager> {
 	}
 
 	public void SaveToCloud () {
-		if (!Social.localUser.authenticated) {
-			return;
-		}
-		string progreso = _ultimoMundo + ";" + _ultimoNivel + ";" + _highScore + ";" + string.Join(",", nivelesAcabados.Select(n => n.Key + ":" + n.Value));
-		ISavedGameClient partidas = PlayGamesPlatform.Instance.SavedGame;
-		partidas.OpenWithAutomaticConflictResolution(partidaNube, DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, (SavedGameRequestStatus estado, ISavedGameMetadata partida) => {
-			if (estado == SavedGameRequestStatus.Success) {
-				partidas.CommitUpdate(partida, new SavedGameMetadataUpdate(), Encoding.UTF8.GetBytes(progreso), (SavedGameRequestStatus estadoGuardado, ISavedGameMetadata guardada) => {
-				});
-			}
+		abrirPartida((ISavedGameClient partidas, ISavedGameMetadata partida) => {
+			string progreso = _ultimoMundo + ";" + _ultimoNivel + ";" + _highScore + ";" + string.Join(",", nivelesAcabados.Select(n => n.Key + ":" + n.Value));
+			partidas.CommitUpdate(partida, new SavedGameMetadataUpdate(), Encoding.UTF8.GetBytes(progreso), (SavedGameRequestStatus estado, ISavedGameMetadata guardada) => {
+			});
 		});
 	}
 
@@ -143,16 +137,9 @@ public class GameManager : Singleton<GameManager> {
 	/// Reads the cloud save back; with no save yet nothing changes.
 	/// </summary>
 	public void LoadFromCloud () {
-		if (!Social.localUser.authenticated) {
-			return;
-		}
-		ISavedGameClient partidas = PlayGamesPlatform.Instance.SavedGame;
-		partidas.OpenWithAutomaticConflictResolution(partidaNube, DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, (SavedGameRequestStatus estado, ISavedGameMetadata partida) => {
-			if (estado != SavedGameRequestStatus.Success) {
-				return;
-			}
-			partidas.ReadBinaryData(partida, (SavedGameRequestStatus estadoLectura, byte[] datos) => {
-				if (estadoLectura != SavedGameRequestStatus.Success || datos.Length == 0) {
+		abrirPartida((ISavedGameClient partidas, ISavedGameMetadata partida) => {
+			partidas.ReadBinaryData(partida, (SavedGameRequestStatus estado, byte[] datos) => {
+				if (estado != SavedGameRequestStatus.Success || datos.Length == 0) {
 					return;
 				}
 				string[] partes = Encoding.UTF8.GetString(datos).Split(';');
@@ -165,6 +152,21 @@ public class GameManager : Singleton<GameManager> {
 					nivelesAcabados[int.Parse(par[0])] = int.Parse(par[1]);
 				}
 			});
+		});
+	}
+
+	/// <summary>
+	/// When signed in, opens the progress save and hands it on.
+	/// </summary>
+	private void abrirPartida (Action<ISavedGameClient, ISavedGameMetadata> usar) {
+		if (!Social.localUser.authenticated) {
+			return;
+		}
+		ISavedGameClient partidas = PlayGamesPlatform.Instance.SavedGame;
+		partidas.OpenWithAutomaticConflictResolution(partidaNube, DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, (SavedGameRequestStatus estado, ISavedGameMetadata partida) => {
+			if (estado == SavedGameRequestStatus.Success) {
+				usar(partidas, partida);
+			}
 		});
 	}
 }
