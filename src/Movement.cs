@@ -26,12 +26,18 @@ public class Movement : MonoBehaviour {
 		GameManager.Instance.Position -= distancia;
 		recorrido += distancia;
 
-		// The spawns do not place the piece they add as the mover's last child, so it is placed here.
+		// The spawns continue from the mover's last child, so the piece the track grows from is made
+		// the last child first; they do not place the piece they add, so it is placed here.
 		Transform referencia;
 		float separacion;
 		if (recorrido >= largoPieza) {
 			recorrido -= largoPieza;
-			referencia = transform.GetChild(transform.childCount - 1);
+			// The new piece goes beyond the furthest one.
+			referencia = transform.GetChild(0);
+			foreach (Transform pieza in transform) {
+				if (pieza.position.z > referencia.position.z) referencia = pieza;
+			}
+			referencia.SetAsLastSibling();
 			separacion = largoPieza;
 			if (GameManager.Instance.Estado == "endless") {
 				StartCoroutine(pieceManager.SpawnEndless());
@@ -45,6 +51,7 @@ public class Movement : MonoBehaviour {
 			foreach (Transform pieza in transform) {
 				if (pieza.position.z < referencia.position.z) referencia = pieza;
 			}
+			referencia.SetAsLastSibling();
 			separacion = -largoPieza;
 			StartCoroutine(pieceManager.SpawnInverso());
 		} else {

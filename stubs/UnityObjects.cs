@@ -245,6 +245,7 @@ namespace UnityEngine
 
 		public int childCount { get { return hijos.Count; } }
 		public Transform GetChild(int index) { return hijos[index]; }
+		public void SetAsLastSibling() { padre?.hijos.Remove(this); padre?.hijos.Add(this); }
 		public IEnumerator GetEnumerator() { return hijos.ToList().GetEnumerator(); }
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 		public void Translate(Vector3 translation) { position += rotation * translation; }

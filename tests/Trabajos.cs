@@ -205,23 +205,30 @@ public class Trabajos : Base
 	}
 
 	[Fact]
-	public void MarchaAtras_SpawnInversoColocaDetras_YElLimiteNoAvanzaLaPosicion()
+	public void MarchaAtras_SpawnInversoSigueDeLaPiezaMasCercana_YElLimiteNoAvanzaLaPosicion()
 	{
 		Nivel(1);
-		Frames(80);
+		Frames(260);
 		Transform primera = Pista().First();
 		PieceManager piezas = De<PieceManager>("PieceManager");
 		int posicion = piezas.getPosition();
 		De<Movement>("Mover").speed = -30;
-		Frames(45);
+		Frames(100);
 		Assert.False(primera.gameObject.activeSelf);
 		Assert.Equal(posicion, piezas.getPosition());
 
-		Frames(40);
-		Transform[] pista = Pista();
-		Assert.Equal(-1, Posicion(pista.Last()));
-		Assert.Equal(pista.Take(pista.Length - 1).Min(p => p.position.z) - 36, pista.Last().position.z, 3);
-		Assert.Equal(-2, piezas.getPosition());
+		// Several level pieces remain; the nearest one gets glows of its own.
+		Transform cercana = Pista().OrderBy(p => p.position.z).First();
+		Assert.True(Pista().Count(p => Posicion(p) >= 0) > 1);
+		Color azul = new Color(0, 0, 1, 1);
+		cercana.GetChild(4).GetChild(0).GetComponent<Renderer>().material.SetColor("_EmisColor", azul);
+		Frames(50);
+		Transform nueva = Pista().Last();
+		Assert.Equal(Posicion(cercana) - 1, Posicion(nueva));
+		Assert.Equal(azul, Brillo(nueva, 0));
+		Assert.Equal(Brillo(cercana, 1), Brillo(nueva, 1));
+		Assert.Equal(cercana.position.z - 36, nueva.position.z, 3);
+		Assert.Equal(Posicion(cercana) - 2, piezas.getPosition());
 	}
 
 	[Fact]
