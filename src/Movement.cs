@@ -26,37 +26,31 @@ public class Movement : MonoBehaviour {
 		GameManager.Instance.Position -= distancia;
 		recorrido += distancia;
 
-		// The spawns continue from the mover's last child, so the piece the track grows from is made
-		// the last child first; they do not place the piece they add, so it is placed here.
-		Transform referencia;
 		float separacion;
 		if (recorrido >= largoPieza) {
 			recorrido -= largoPieza;
-			// The new piece goes beyond the furthest one.
-			referencia = transform.GetChild(0);
-			foreach (Transform pieza in transform) {
-				if (pieza.position.z > referencia.position.z) referencia = pieza;
-			}
-			referencia.SetAsLastSibling();
 			separacion = largoPieza;
-			if (GameManager.Instance.Estado == "endless") {
-				StartCoroutine(pieceManager.SpawnEndless());
-			} else {
-				StartCoroutine(pieceManager.Spawn());
-			}
 		} else if (recorrido <= -largoPieza) {
 			recorrido += largoPieza;
-			// With a negative speed the new piece goes in front of the nearest one.
-			referencia = transform.GetChild(0);
-			foreach (Transform pieza in transform) {
-				if (pieza.position.z < referencia.position.z) referencia = pieza;
-			}
-			referencia.SetAsLastSibling();
 			separacion = -largoPieza;
-			StartCoroutine(pieceManager.SpawnInverso());
 		} else {
 			return;
 		}
+		// The spawns continue from the mover's last child, so the piece the track grows from (the
+		// furthest one, or with a negative speed the nearest one) is made the last child first.
+		Transform referencia = transform.GetChild(0);
+		foreach (Transform pieza in transform) {
+			if ((pieza.position.z - referencia.position.z) * separacion > 0) referencia = pieza;
+		}
+		referencia.SetAsLastSibling();
+		if (separacion < 0) {
+			StartCoroutine(pieceManager.SpawnInverso());
+		} else if (GameManager.Instance.Estado == "endless") {
+			StartCoroutine(pieceManager.SpawnEndless());
+		} else {
+			StartCoroutine(pieceManager.Spawn());
+		}
+		// The spawns do not place the piece they add, so it is placed here.
 		transform.GetChild(transform.childCount - 1).position = referencia.position + new Vector3(0, 0, separacion);
 	}
 
