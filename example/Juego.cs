@@ -49,12 +49,13 @@ public static class Juego
 				foreach (GameObject raiz in Engine.Objects.Where(o => o.transform.parent == null).ToList()) Mostrar(raiz, "");
 				break;
 			default:
-				Console.WriteLine("Commands: frames N | key K | touch X Y | click X Y | send OBJECT METHOD [ARG] | show");
+				Console.WriteLine("Commands: frames N | key K | touch X Y | click X Y | send OBJECT METHOD [ARG] | send OBJECT FIELD VALUE | show");
 				break;
 		}
 	}
 
-	/// <summary>What a UI button does: calls the method on the object itself or on one of its components.</summary>
+	/// <summary>What a UI button does: calls the method on the object itself or on one of its components.
+	/// An inspector value (a public field) is set the same way.</summary>
 	static void Enviar(string objeto, string metodo, string argumento)
 	{
 		GameObject go = Buscar(objeto);
@@ -70,6 +71,16 @@ public static class Juego
 			{
 				object[] valores = argumento == null ? null : new[] { Convert.ChangeType(argumento, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
 				m.Invoke(destino, BindingFlags.DoNotWrapExceptions, null, valores, null);
+				return;
+			}
+		}
+		// Else an inspector value: a public field of one of its components, set to ARG.
+		foreach (Component componente in go.GetComponents<Component>())
+		{
+			FieldInfo f = componente.GetType().GetField(metodo);
+			if (f != null && argumento != null)
+			{
+				f.SetValue(componente, Convert.ChangeType(argumento, f.FieldType, CultureInfo.InvariantCulture));
 				return;
 			}
 		}

@@ -212,7 +212,7 @@ public class Trabajos : Base
 		Transform primera = Pista().First();
 		PieceManager piezas = De<PieceManager>("PieceManager");
 		int posicion = piezas.getPosition();
-		De<Movement>("Mover").speed = -30;
+		Cmd("send Mover speed -30");
 		Frames(100);
 		Assert.False(primera.gameObject.activeSelf);
 		Assert.Equal(posicion, piezas.getPosition());
