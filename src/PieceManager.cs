@@ -623,8 +623,7 @@ public class PieceManager : MonoBehaviour
         {
             levelAct = endlessDif + 1;
         }
-        // Random.value can return 1.0, and then the index equals Length.
-        randomPiece = (int)(UnityEngine.Random.value * modulosEndless[levelAct].Length);
+        randomPiece = UnityEngine.Random.Range(0, modulosEndless[levelAct].Length);
 
         //Buscamos la pieza correspondiente al modulo
 

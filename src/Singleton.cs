@@ -38,7 +38,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 		//la duplicada y continue estando la primera, el motivo por el que se hace esto
 		//se debe a que al cambiar de escena hubo ocasiones que se crearon computArmsManagers
 		//en cada escena, luego de esta linea no se ha tenido este problema
-		if (_instance == null)
+		if (_instance == null || _instance == this)
 		{
 			_instance = this as T;
 			DontDestroyOnLoad(gameObject);

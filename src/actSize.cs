@@ -19,7 +19,8 @@ public class actSize : MonoBehaviour {
         x = Screen.height * (percent / 100);
         rect.offsetMax = new Vector2(0, x);
 
-        // Integer division: 1080 wide over 12 characters gives 90; empty text divides by zero.
+        // Integer division: 1080 wide over 12 characters gives 90; empty text keeps its size.
+        if (text.text.Length == 0) return;
         float size = (Screen.width / text.text.Length) * 1;
         text.fontSize = (int)size;
 

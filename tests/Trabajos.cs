@@ -19,6 +19,9 @@ public class Trabajos : Base
 		Assert.True(Musica().isPlaying);
 		Assert.False(Obj("BeatMov").activeSelf);
 		Assert.Equal(1080 / 6, De<Text>("Titulo").fontSize);
+		De<Text>("Titulo").text = "";
+		Frames(1);
+		Assert.Equal(1080 / 6, De<Text>("Titulo").fontSize);
 		Assert.Equal(2 / 36f, Camera.main.projectionMatrix.m11, 5);
 
 		GM.Options.lights = false;
@@ -55,6 +58,17 @@ public class Trabajos : Base
 		Assert.True(Musica().isPlaying);
 		Assert.Same(gm, GM);
 		Assert.Single(Engine.Objects, o => o.name == "SoundUI");
+		Assert.Single(Engine.Objects, o => o.name == "AdManager");
+
+		// Read by another script before its own Awake, the scene's singleton is still the one kept.
+		Engine.Reset();
+		AdManager leido = null;
+		Engine.RegisterScene("Lectura", () => { new GameObject("AdManager").AddComponent<AdManager>(); leido = AdManager.Instance; });
+		Engine.LoadScene("Lectura");
+		Frames(1);
+		Engine.LoadScene("Interfaz Main");
+		Frames(1);
+		Assert.Same(leido, AdManager.Instance);
 		Assert.Single(Engine.Objects, o => o.name == "AdManager");
 	}
 
