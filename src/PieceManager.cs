@@ -108,7 +108,7 @@ public class PieceManager : MonoBehaviour
             {
                 // The pieces index matches the "tipoVia" values read from the JSON. A level that
                 // uses a type of 6 or higher has no pool and fails at spawn time.
-                instancias[i].Add(Instantiate(pieces[i], transform.position, transform.rotation) as GameObject);
+                instancias[i].Add(Instantiate(pieces[i], transform.position, transform.rotation));
                 instancias[i][j].SetActive(false);
             }
         }
@@ -177,8 +177,8 @@ public class PieceManager : MonoBehaviour
                 // z=50 and z=-125, 175 units apart, and are parented under the first two children
                 // of backElements.
                 _background1 = _background2 = _nextBackground1 = _nextBackground2 = backgrounds[_mundo];
-                GameObject back1 = Instantiate(_background1, new Vector3(0, 0, 50), Quaternion.Euler(Vector3.zero)) as GameObject;
-                GameObject back2 = Instantiate(_background2, new Vector3(0, 0, -125), Quaternion.Euler(Vector3.zero)) as GameObject;
+                GameObject back1 = Instantiate(_background1, new Vector3(0, 0, 50), Quaternion.Euler(Vector3.zero));
+                GameObject back2 = Instantiate(_background2, new Vector3(0, 0, -125), Quaternion.Euler(Vector3.zero));
                 back1.transform.parent = backElements.transform.GetChild(0);
                 back2.transform.parent = backElements.transform.GetChild(1);
             }
@@ -212,8 +212,8 @@ public class PieceManager : MonoBehaviour
             if (Singleton<GameManager>.Instance.Options.background3D && Singleton<GameManager>.Instance.Options.lights)
             {
                 _background1 = _background2 = _nextBackground1 = _nextBackground2 = backgrounds[0];
-                GameObject back1 = Instantiate(_background1, new Vector3(0, 0, 50), Quaternion.Euler(Vector3.zero)) as GameObject;
-                GameObject back2 = Instantiate(_background2, new Vector3(0, 0, -125), Quaternion.Euler(Vector3.zero)) as GameObject;
+                GameObject back1 = Instantiate(_background1, new Vector3(0, 0, 50), Quaternion.Euler(Vector3.zero));
+                GameObject back2 = Instantiate(_background2, new Vector3(0, 0, -125), Quaternion.Euler(Vector3.zero));
                 back1.transform.parent = backElements.transform.GetChild(0);
                 back2.transform.parent = backElements.transform.GetChild(1);
             }
@@ -383,7 +383,7 @@ public class PieceManager : MonoBehaviour
                     posicionZ = arrPosZ[altura];
 
                     //Instanciamos el objeto
-                    obstaculo = Instantiate(obstaculos[obs], new Vector3(posicionX, transform.position.y + 1, posicionZ), transform.rotation) as GameObject;
+                    obstaculo = Instantiate(obstaculos[obs], new Vector3(posicionX, transform.position.y + 1, posicionZ), transform.rotation);
                     obstaculo.transform.parent = pieza.transform;
                     // Obstacles 14 and 15 span the whole track and are centred at height 4, not
                     // placed in a lane. Obstacle 14 is also turned 180° about Y.
@@ -647,7 +647,7 @@ public class PieceManager : MonoBehaviour
 
 
                 //Instanciamos el objeto
-                obstaculo = Instantiate(obstaculos[obs], new Vector3(posicionX, transform.position.y + 1, posicionZ), transform.rotation) as GameObject;
+                obstaculo = Instantiate(obstaculos[obs], new Vector3(posicionX, transform.position.y + 1, posicionZ), transform.rotation);
                 obstaculo.transform.parent = pieza.transform;
                 if (obs == 14 || obs == 15)
                 {
@@ -711,7 +711,7 @@ public class PieceManager : MonoBehaviour
 
                 // Adds an obstacle-14 speed-up marker on top of the spawned piece. It uses the Z
                 // of the last placed object, or the previous value if this piece had none.
-                obstaculo = Instantiate(obstaculos[14], new Vector3(posicionX, transform.position.y + 1, posicionZ), transform.rotation) as GameObject;
+                obstaculo = Instantiate(obstaculos[14], new Vector3(posicionX, transform.position.y + 1, posicionZ), transform.rotation);
                 obstaculo.transform.parent = pieza.transform;
                 obstaculo.transform.localPosition = new Vector3(0, 4, posicionZ);
                 obstaculo.transform.rotation = new Quaternion(0, 180, 0, 0);
@@ -824,7 +824,7 @@ public class PieceManager : MonoBehaviour
                         posicionZ = arrPosZ[altura];
 
                         //Instanciamos el objeto
-                        obstaculo = Instantiate(obstaculos[obs], new Vector3(posicionX, transform.position.y + 1, posicionZ), transform.rotation) as GameObject;
+                        obstaculo = Instantiate(obstaculos[obs], new Vector3(posicionX, transform.position.y + 1, posicionZ), transform.rotation);
                         obstaculo.transform.parent = aux.transform;
                         if (obs == 14 || obs == 15)
                         {
