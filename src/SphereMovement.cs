@@ -19,7 +19,7 @@ public class SphereMovement : MonoBehaviour {
 	private int[] posFinal;
 	private GameObject afterburner;
 	
-	public int getVia{
+	public int ViaInicial{
 		get{
 			return viaInicial;
 		}

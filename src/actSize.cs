@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 public class actSize : MonoBehaviour {
     Text text;
     public float percent;
-    float x;
+    float altura;
 
 	// Use this for initialization
 	void Start () {
@@ -16,8 +16,8 @@ public class actSize : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         RectTransform rect = GetComponent<RectTransform>();
-        x = Screen.height * (percent / 100);
-        rect.offsetMax = new Vector2(0, x);
+        altura = Screen.height * (percent / 100);
+        rect.offsetMax = new Vector2(0, altura);
 
         // Integer division: 1080 wide over 12 characters gives 90; empty text keeps its size.
         if (text.text.Length == 0) return;
