@@ -69,7 +69,7 @@ public class GameManager : Singleton<GameManager> {
 	}
 
 	/// <summary>
-	/// One scene-change logic: the ChangeScene on this object.
+	/// Changes scene through the ChangeScene on this object, which is added when there is none.
 	/// </summary>
 	public void changeToScene (string lugar) {
 		ChangeScene cambio = GetComponent<ChangeScene>();

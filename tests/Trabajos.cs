@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test a job, driven as the player drives the console.</summary>
+/// <summary>One test for each thing the player does, driven as the player drives the console.</summary>
 public class Trabajos : Base
 {
 	[Fact]
